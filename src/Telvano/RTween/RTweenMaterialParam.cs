@@ -1,0 +1,69 @@
+using System.Collections;
+using UnityEngine;
+
+namespace Telvano.RTween
+{
+    public class RTweenMaterialParam : RTweenBase
+    {
+        public Color From, To;
+        public Material material;
+        public string PropertyName = "_TintColor";
+
+        public override void Init()
+        {
+            if (playOnInit) Play();
+            if (material == null) material = GetComponent<Renderer>().material;
+        }
+
+        public override void GoTo(float lerpDelta)
+        {
+            float easeFloat;
+            if (EasingFunction != EasingType.Custom)
+                easeFloat = RMath.EasedLerp(0, 1, lerpDelta, EasingFunction);
+            else
+                easeFloat = CustomCurve.Evaluate(lerpDelta);
+
+            var lerpColor = Color.Lerp(From, To, easeFloat);
+            material.SetVector(PropertyName,lerpColor);
+        }
+
+        public override IEnumerator Animation(float time, bool reverse = false, float delay = 0f)
+        {
+            if (delay > 0) yield return new WaitForSecondsRealtime(delay);
+
+            var lerpDelta = 0f;
+            var lerpTo = 1f;
+            var lerpFrom = delta;
+            reversing = reverse;
+            if (reverse) lerpTo = 0f;
+
+
+            if (!sw) lerpDelta = InitDelta;
+
+            isPlaying = true;
+            while (lerpDelta < 1)
+            {
+                sw = true;
+                if (EasingFunction != EasingType.Custom)
+                    delta = RMath.EasedLerp(lerpFrom, lerpTo, lerpDelta, EasingFunction);
+                else
+                    delta = CustomCurve.Evaluate(lerpDelta);
+
+
+                
+                var lerpColor = Color.Lerp(From, To, delta);
+                material.SetVector(PropertyName,lerpColor);
+                lerpDelta += Time.unscaledDeltaTime / time;
+                yield return 1;
+            }
+
+            isPlaying = false;
+            delta = lerpTo;
+            if (loop) StartCoroutine(Animation(Duration, !reverse, Delay));
+        }
+
+        private void Start()
+        {
+        }
+    }
+}

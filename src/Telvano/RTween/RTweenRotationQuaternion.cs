@@ -1,0 +1,65 @@
+using System.Collections;
+using UnityEngine;
+
+namespace Telvano.RTween
+{
+    public class RTweenRotationQuaternion : RTweenBase
+    {
+        public Vector3 From, To;
+        [HideInInspector] public Quaternion initRot;
+
+        public bool isLocal = true;
+
+        private Quaternion targetRot;
+
+        public override void Init()
+        {
+            initRot = transform.rotation;
+            if (playOnInit) Play();
+        }
+
+        public override void GoTo(float lerpDelta)
+        {
+        }
+
+        public override IEnumerator Animation(float time, bool reverse = false, float delay = 0f)
+        {
+            if (delay > 0) yield return new WaitForSecondsRealtime(delay);
+
+            var lerpDelta = 0f;
+            var lerpTo = 1f;
+            var lerpFrom = delta;
+
+            reversing = reverse;
+            if (reverse) lerpTo = 0f;
+
+            if (!sw) lerpDelta = InitDelta;
+
+            isPlaying = true;
+            while (lerpDelta < 1)
+            {
+                sw = true;
+                if (EasingFunction != EasingType.Custom)
+                    delta = RMath.EasedLerp(lerpFrom, lerpTo, lerpDelta, EasingFunction);
+                else
+                {
+                    delta = CustomCurve.Evaluate(lerpDelta);
+                    delta = RMath.Remap(delta, 0, 1, lerpFrom, lerpTo);
+                }
+
+
+                targetRot = Quaternion.Slerp(Quaternion.Euler(From), Quaternion.Euler(To), delta);
+                if (isLocal)
+                    transform.localRotation = targetRot;
+                else
+                    transform.rotation = targetRot;
+                lerpDelta += Time.unscaledDeltaTime / time;
+                yield return 1;
+            }
+
+            isPlaying = false;
+            delta = lerpTo;
+            if (loop) StartCoroutine(Animation(Duration, !reverse, Delay));
+        }
+    }
+}
