@@ -1,10 +1,8 @@
-using Telvano.Core;
 using Telvano.Debugging;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Networking;
 
 public class PlayfabValues
 {

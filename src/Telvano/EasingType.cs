@@ -1,0 +1,9 @@
+namespace Telvano
+{
+    public enum EasingType
+    {
+        Linear,
+        SinIn,
+        Custom
+    }
+}
