@@ -11,8 +11,8 @@ namespace Telvano.RTween
 
         public override void Init()
         {
-            if (playOnInit) Play();
             if (material == null) material = GetComponent<Renderer>().material;
+            if (playOnInit) Play();
         }
 
         public override void GoTo(float lerpDelta)

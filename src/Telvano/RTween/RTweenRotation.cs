@@ -19,6 +19,14 @@ namespace Telvano.RTween
 
         public override void GoTo(float lerpDelta)
         {
+            float easeFloat;
+            if (EasingFunction != EasingType.Custom)
+                easeFloat = RMath.EasedLerp(0, 1, lerpDelta, EasingFunction);
+            else
+                easeFloat = CustomCurve.Evaluate(lerpDelta);
+
+            targetRot = Mathf.Lerp(From, To, easeFloat);
+            transform.rotation = initRot * Quaternion.AngleAxis(targetRot, Axis);
         }
 
         public override IEnumerator Animation(float time, bool reverse = false, float delay = 0f)

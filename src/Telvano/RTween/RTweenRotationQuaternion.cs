@@ -20,6 +20,17 @@ namespace Telvano.RTween
 
         public override void GoTo(float lerpDelta)
         {
+            float easeFloat;
+            if (EasingFunction != EasingType.Custom)
+                easeFloat = RMath.EasedLerp(0, 1, lerpDelta, EasingFunction);
+            else
+                easeFloat = CustomCurve.Evaluate(lerpDelta);
+
+            targetRot = Quaternion.Slerp(Quaternion.Euler(From), Quaternion.Euler(To), easeFloat);
+            if (isLocal)
+                transform.localRotation = targetRot;
+            else
+                transform.rotation = targetRot;
         }
 
         public override IEnumerator Animation(float time, bool reverse = false, float delay = 0f)
