@@ -1,0 +1,8 @@
+namespace Telvano.TelvanoCore.Audio
+{
+    public enum SoundBus
+    {
+        Music,
+        Sfx
+    }
+}
