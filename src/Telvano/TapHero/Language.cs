@@ -1,0 +1,8 @@
+namespace Telvano.TapHero
+{
+    public enum Language
+    {
+        English,
+        Spanish
+    }
+}
