@@ -12,7 +12,7 @@ public static class Example
 {
     public static void Main()
     {
-        Application.productName = "TapHero";
+        Application.productName = "Example";
         Application.persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), Application.productName);
         Directory.CreateDirectory(Application.persistentDataPath);
 

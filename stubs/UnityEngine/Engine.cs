@@ -13,11 +13,6 @@ namespace UnityEngine
         internal static double Now;
         internal static int frameCount;
 
-        public static float time
-        {
-            get { return (float)Now; }
-        }
-
         public static float unscaledTime
         {
             get { return (float)Now; }
@@ -158,11 +153,6 @@ namespace UnityEngine
             m_vectors[property] = value;
         }
 
-        public Vector4 GetVector(string property)
-        {
-            return m_vectors.GetValueOrDefault(property);
-        }
-
         public void SetColor(string property, Color value)
         {
             m_vectors[property] = value;
@@ -170,7 +160,7 @@ namespace UnityEngine
 
         public Color GetColor(string property)
         {
-            Vector4 value = GetVector(property);
+            Vector4 value = m_vectors.GetValueOrDefault(property);
             return new Color(value.x, value.y, value.z, value.w);
         }
     }
@@ -235,12 +225,16 @@ namespace UnityEngine
             return JsonSerializer.Deserialize<T>(json, s_options);
         }
 
+        /// <summary>
+        /// Writes the public fields named in the JSON; the others keep their values.
+        /// </summary>
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
-            object read = JsonSerializer.Deserialize(json, objectToOverwrite.GetType(), s_options);
-            foreach (FieldInfo field in objectToOverwrite.GetType().GetFields())
+            using JsonDocument document = JsonDocument.Parse(json);
+            foreach (JsonProperty property in document.RootElement.EnumerateObject())
             {
-                field.SetValue(objectToOverwrite, field.GetValue(read));
+                FieldInfo field = objectToOverwrite.GetType().GetField(property.Name);
+                field?.SetValue(objectToOverwrite, property.Value.Deserialize(field.FieldType, s_options));
             }
         }
     }

@@ -34,7 +34,7 @@ namespace UnityEngine
 
         public static void RunSeconds(float seconds)
         {
-            for (float end = Time.time + seconds; Time.time < end - 1e-4f;)
+            for (float end = Time.unscaledTime + seconds; Time.unscaledTime < end - 1e-4f;)
             {
                 RunFrame();
             }

@@ -113,11 +113,6 @@ namespace UnityEngine
             Scene.Add(this);
         }
 
-        public bool activeSelf
-        {
-            get { return m_active; }
-        }
-
         internal bool activeInHierarchy
         {
             get { return m_active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
