@@ -47,7 +47,7 @@ public class PlayfabValues
         if (type == typeof(float))
         {
             Debugger.Log("PLAYFAB", "Parseamos float.");
-            return float.Parse(value);
+            return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
         }
         else if(type==typeof(int))
         {

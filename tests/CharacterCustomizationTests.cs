@@ -160,8 +160,12 @@ public class CharacterCustomizationTests : SceneTest
         model.EquipItem("gloves", 0);
         Assert.Equal("11110110", Flags(model));
         model.UnequipItem("gloves");
-
         Assert.Equal("11111111", Flags(model));
+        Asset.Items[5].showBodyParts.Add(CustomizationItemVisibility.Foot);
+        model.ShowFoot(false);
+        model.EquipItem("helmet", 0);
+
+        Assert.Equal("01111111", Flags(model));
     }
 
     [Fact]
@@ -194,6 +198,9 @@ public class CharacterCustomizationTests : SceneTest
         Assert.Same(model.CurrentRenderer.rootBone, item.rootBone);
         Assert.Same(model.CurrentRenderer.transform.parent, item.transform.parent);
         Assert.Equal("cloth:Spine", Asset.Items[2].Mesh.GetComponentInChildren<SkinnedMeshRenderer>().bones[1].name);
+        Asset.Items[4].Mesh = new GameObject("hat");
+        model.EquipItem("hat", 0);
+        Assert.False(model.IsItemEquipped("hat"));
     }
 
     [Fact]
@@ -254,9 +261,9 @@ public class CharacterCustomizationTests : SceneTest
         var catalogue = ScriptableObject.CreateInstance<CharacterCustomization>();
         catalogue.InitializeItemList();
         Assert.Single(catalogue.Items);
-        catalogue.Items = new[] { Item("hat", CustomizationItemType.Hat, false), Item("hat", CustomizationItemType.Hat, false) };
+        catalogue.Items = new[] { Item("hat", CustomizationItemType.Hat, false), Item("hat", CustomizationItemType.Hat, false), Item("hat", CustomizationItemType.Hat, false) };
         catalogue.InitItems();
-        Assert.Equal(new[] { "hat", "hat_" }, catalogue.CustomizationItems.Keys);
+        Assert.Equal(new[] { "hat", "hat_", "hat__" }, catalogue.CustomizationItems.Keys);
         Assert.Equal("hat_", catalogue.Items[1].ID);
 
         CustomizationItemData hair = Asset.Items[0], shirt = Asset.Items[2];

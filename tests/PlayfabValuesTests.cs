@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Xunit;
 
 public class PlayfabValuesTests : SceneTest
@@ -16,6 +17,8 @@ public class PlayfabValuesTests : SceneTest
     [Fact]
     public void SetGameConfig_WritesMatchedStaticFields_KeepsOthers_FiresCallbackOnce()
     {
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("es-ES");
         int calls = 0;
         PlayfabValues.OnConfigLoadedCallback = () => calls++;
         var values = new Dictionary<string, string>
@@ -24,6 +27,7 @@ public class PlayfabValuesTests : SceneTest
         };
 
         new PlayfabValues().SetGameConfig(typeof(Values), values);
+        CultureInfo.CurrentCulture = culture;
 
         Assert.Equal(2.5f, Values.Speed);
         Assert.Equal(5, Values.Lives);

@@ -62,6 +62,8 @@ public class RTweenTests : SceneTest
 
         AssertNear(new Vector3(0f, 3f, 0f), tween.transform.localPosition);
         AssertNear(new Vector3(10f, 3f, 0f), tween.transform.position);
+        tween.GoTo(0f);
+        AssertNear(new Vector3(10f, 0f, 0f), tween.transform.position);
     }
 
     [Fact]
@@ -104,7 +106,7 @@ public class RTweenTests : SceneTest
     }
 
     [Fact]
-    public void MaterialParam_TakesTheRenderersMaterial_AndReachesTo()
+    public void MaterialParam_TakesTheRenderersMaterial_ReachesTo_AndReversesOnTheCurve()
     {
         var gameObject = new GameObject("Tween");
         var shared = new Material();
@@ -114,13 +116,18 @@ public class RTweenTests : SceneTest
             t.PropertyName = "_Color";
             t.From = new Color(0f, 0f, 0f);
             t.To = new Color(1f, 0.5f, 0f);
+            t.EasingFunction = EasingType.Custom;
+            t.CustomCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
         }, gameObject);
 
         Host.RunSeconds(1.1f);
 
         Color color = gameObject.GetComponent<Renderer>().material.GetColor("_Color");
-        AssertNear(new Vector3(1f, 0.5f, 0f), new Vector3(color.r, color.g, color.b));
+        Assert.Equal(new[] { 1f, 0.5f, 0f }, new[] { color.r, color.g, color.b });
         Assert.NotSame(shared, tween.material);
+        tween.Play(true);
+        Host.RunSeconds(0.25f);
+        Assert.InRange(tween.material.GetColor("_Color").r, 0.7f, 0.8f);
     }
 
     [Fact]
@@ -164,12 +171,13 @@ public class RTweenTests : SceneTest
     [Fact]
     public void GoTo_SetsEachTweenAtThatPoint()
     {
+        var moved = new GameObject("Tween");
+        moved.transform.position = new Vector3(1f, 0f, 0f);
         var position = Activate<RTweenPosition>(t =>
         {
             t.playOnInit = false;
-            t.Relative = false;
             t.To = new Vector3(4f, 0f, 0f);
-        });
+        }, moved);
         var rotation = Activate<RTweenRotation>(t =>
         {
             t.playOnInit = false;
@@ -199,7 +207,7 @@ public class RTweenTests : SceneTest
         scale.GoTo(0.5f);
         material.GoTo(0.5f);
 
-        AssertNear(new Vector3(3f, 0f, 0f), position.transform.position);
+        AssertNear(new Vector3(2f, 0f, 0f), position.transform.position);
         AssertNear(new Vector3(1f, 0f, 0f), rotation.transform.rotation * Forward);
         AssertNear(new Vector3(1f, 0f, 0f), quaternion.transform.localRotation * Forward);
         AssertNear(Vector3.one, scale.transform.localScale);
@@ -207,18 +215,26 @@ public class RTweenTests : SceneTest
     }
 
     [Fact]
-    public void CustomCurve_DrivesThePosition()
+    public void CustomCurve_DrivesThePositionAndScale()
     {
+        var curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 1f));
         var tween = Activate<RTweenPosition>(t =>
         {
             t.Relative = false;
             t.To = new Vector3(2f, 0f, 0f);
             t.EasingFunction = EasingType.Custom;
-            t.CustomCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 1f));
+            t.CustomCurve = curve;
+        });
+        var scale = Activate<RTweenScale>(t =>
+        {
+            t.To = new Vector3(2f, 2f, 2f);
+            t.EasingFunction = EasingType.Custom;
+            t.CustomCurve = curve;
         });
 
         Host.RunSeconds(0.5f);
 
         AssertNear(new Vector3(2f, 0f, 0f), tween.transform.position);
+        AssertNear(new Vector3(2f, 2f, 2f), scale.transform.localScale);
     }
 }

@@ -19,6 +19,16 @@ public class SoundEventTests : SceneTest
         return AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);
     }
 
+    void OccupyMusicSources(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            AudioSource busy = m_system.GetAuxAudioSourceBus(SoundBus.Music);
+            busy.clip = Clip("busy", 5f);
+            busy.Play();
+        }
+    }
+
     static bool IsPlaying(string eventId)
     {
         return SoundSystemHelper.Instance.Events.ContainsKey(eventId);
@@ -54,7 +64,8 @@ public class SoundEventTests : SceneTest
         Host.RunSeconds(1f);
         AudioSource source = soundEvent.CurrentAudioSources[0];
         Assert.Equal(1f, source.volume, 1);
-        Host.RunSeconds(1.3f);
+        Host.RunSeconds(0.75f);
+        Assert.True(source.isPlaying);
         Assert.InRange(source.volume, 0.2f, 0.8f);
         Host.RunSeconds(0.5f);
 
@@ -84,8 +95,11 @@ public class SoundEventTests : SceneTest
     public void IntroLoop_PlaysTheLoopClipLoopingAfterTheIntro()
     {
         AudioClip intro = Clip("intro", 1f), loop = Clip("loop", 2f);
-        var soundEvent = new SoundEventIntroLoop(SoundBus.Music, "music", intro, loop, 0.5f, 1f, 1f, 0f, EasingType.Linear);
+        var soundEvent = new SoundEventIntroLoop(SoundBus.Music, "music", intro, loop, 0.5f, 1f, 0.5f, 0.5f, EasingType.Linear);
         SoundSystemHelper.Instance.PlayEvent(soundEvent);
+        Host.RunSeconds(0.25f);
+        Assert.Empty(soundEvent.CurrentAudioSources);
+        Host.RunSeconds(0.5f);
         AudioSource first = soundEvent.CurrentAudioSources[0];
         Assert.Same(intro, first.clip);
 
@@ -95,6 +109,7 @@ public class SoundEventTests : SceneTest
         AudioSource source = soundEvent.CurrentAudioSources[soundEvent.CurrentAudioSources.Count - 1];
         Assert.Same(loop, source.clip);
         Assert.True(source.loop);
+        Assert.Equal(0.5f, source.volume);
         Assert.True(source.isPlaying);
         Assert.True(first == source || !first.isPlaying);
     }
@@ -104,23 +119,39 @@ public class SoundEventTests : SceneTest
     {
         AudioClip a = Clip("a", 2f), b = Clip("b", 2f);
         var soundEvent = new SoundEventCrossFadeLoop(SoundBus.Music, "ambient", new List<AudioClip> { a, b }, 0.5f, 1f, 0f, EasingType.Linear);
+        soundEvent.VolumeScalar = 0.5f;
         SoundSystemHelper.Instance.PlayEvent(soundEvent);
         AudioSource first = soundEvent.CurrentAudioSources[0];
 
         Host.RunSeconds(1f);
-        Assert.Equal(1f, first.volume);
+        Assert.Equal(0.5f, first.volume);
         Host.RunSeconds(0.75f);
         AudioSource second = soundEvent.CurrentAudioSources[1];
         Assert.NotSame(first, second);
         Assert.True(second.isPlaying);
         Assert.NotSame(first.clip, second.clip);
-        Assert.InRange(first.volume, 0.1f, 0.9f);
+        Assert.InRange(first.volume, 0.05f, 0.45f);
         Host.RunSeconds(0.5f);
 
         Assert.False(first.isPlaying);
         Assert.Equal(0f, first.volume);
-        Assert.Equal(1f, second.volume);
+        Assert.Equal(0.5f, second.volume);
         Assert.Equal(new[] { second }, soundEvent.CurrentAudioSources);
+    }
+
+    [Fact]
+    public void CrossFadeLoop_WaitsItsDelay_AndStopsCrossFadingWhenNoSourceIsFree()
+    {
+        var soundEvent = new SoundEventCrossFadeLoop(SoundBus.Music, "ambient", new List<AudioClip> { Clip("a", 1f), Clip("b", 1f) }, 0.25f, 1f, 0.5f, EasingType.Linear);
+        SoundSystemHelper.Instance.PlayEvent(soundEvent);
+        Host.RunSeconds(0.25f);
+        Assert.Empty(soundEvent.CurrentAudioSources);
+        OccupyMusicSources(m_system.MusicAudioSources - 1);
+        Host.RunSeconds(1.5f);
+
+        Assert.Single(soundEvent.CurrentAudioSources);
+        OccupyMusicSources(1);
+        SoundSystemHelper.Instance.PlayEvent(new SoundEventCrossFadeLoop(SoundBus.Music, "late", new List<AudioClip> { Clip("c", 1f) }, 0.25f, 1f, 0f, EasingType.Linear));
     }
 
     [Fact]

@@ -189,9 +189,9 @@ namespace Telvano.CharacterCustomization
 
             for (int i = 0; i < Items.Length; i++)
             {
-                // A duplicate ID gets one "_" appended, and the renamed ID is written back into
-                // Items. For example, a second "hat" becomes "hat_".
-                if (CustomizationItems.ContainsKey(Items[i].ID))
+                // A duplicate ID gets "_" appended until it is free, and the renamed ID is written
+                // back into Items. For example, a second "hat" becomes "hat_", a third "hat__".
+                while (CustomizationItems.ContainsKey(Items[i].ID))
                 {
                     Items[i].ID += "_";
                 }

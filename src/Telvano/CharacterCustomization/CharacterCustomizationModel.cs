@@ -227,7 +227,7 @@ namespace Telvano.CharacterCustomization
                 DefaultHideByType(item, reverse);
             }
 
-            if (item.hideBodyParts.Count > 0)
+            if (item.showBodyParts.Count > 0)
             {
                 foreach (CustomizationItemVisibility showPart in item.showBodyParts)
                 {
@@ -309,6 +309,7 @@ namespace Telvano.CharacterCustomization
 
                 //Añadimos nuevo elemento.
                 GameObject obj = AddMesh(item);
+                if (obj == null) return;
                 EquippedItems.AddItem(item, obj, variant);
 
                 // A material variant is applied only when variant is in range, and -1 keeps the
@@ -390,6 +391,7 @@ namespace Telvano.CharacterCustomization
             // A prefab without a SkinnedMeshRenderer yields null.
             if (newCloth.GetComponentInChildren<SkinnedMeshRenderer>() == null)
             {
+                GameObject.DestroyImmediate(newCloth);
                 return null;
             }
 

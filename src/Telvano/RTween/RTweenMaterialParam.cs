@@ -47,17 +47,24 @@ namespace Telvano.RTween
                 if (EasingFunction != EasingType.Custom)
                     delta = RMath.EasedLerp(lerpFrom, lerpTo, lerpDelta, EasingFunction);
                 else
+                {
                     delta = CustomCurve.Evaluate(lerpDelta);
+                    delta = RMath.Remap(delta, 0, 1, lerpFrom, lerpTo);
+                }
 
 
                 
                 var lerpColor = Color.Lerp(From, To, delta);
                 material.SetVector(PropertyName,lerpColor);
-                lerpDelta += Time.unscaledDeltaTime / time;
+                if (UnscaledTime)
+                    lerpDelta += Time.unscaledDeltaTime / time;
+                else
+                    lerpDelta += Time.deltaTime / time;
                 yield return 1;
             }
 
             isPlaying = false;
+            GoTo(lerpTo);
             delta = lerpTo;
             if (loop) StartCoroutine(Animation(Duration, !reverse, Delay));
         }

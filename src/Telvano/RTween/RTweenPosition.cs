@@ -33,21 +33,11 @@ namespace Telvano.RTween
             else
                 delta = CustomCurve.Evaluate(lerpDelta);
 
-            Vector3 lerpTo;
-            Vector3 lerpFrom;
-            if (Relative)
-            {
-                lerpTo = RMath.TransformPointUnscaled(transform, To);
-                lerpFrom = RMath.TransformPointUnscaled(transform, From);
-            }
+            targetPos = Vector3.Lerp(From, To, delta);
+            if (!IsLocal)
+                transform.position = targetPos;
             else
-            {
-                lerpTo = To;
-                lerpFrom = From;
-            }
-
-            targetPos = Vector3.Lerp(lerpTo, lerpFrom, delta);
-            transform.position = targetPos;
+                transform.localPosition = targetPos;
         }
 
         public override IEnumerator Animation(float time, bool reverse = false, float delay = 0f)
@@ -93,6 +83,7 @@ namespace Telvano.RTween
             }
 
             isPlaying = false;
+            GoTo(lerpTo);
             delta = lerpTo;
             if (loop) StartCoroutine(Animation(Duration, !reverse, Delay));
         }

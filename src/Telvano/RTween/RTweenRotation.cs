@@ -56,11 +56,15 @@ namespace Telvano.RTween
 
                 targetRot = Mathf.Lerp(From, To, delta);
                 transform.rotation = initRot * Quaternion.AngleAxis(targetRot, Axis);
-                lerpDelta += Time.unscaledDeltaTime / time;
+                if (UnscaledTime)
+                    lerpDelta += Time.unscaledDeltaTime / time;
+                else
+                    lerpDelta += Time.deltaTime / time;
                 yield return 1;
             }
 
             isPlaying = false;
+            GoTo(lerpTo);
             delta = lerpTo;
 
             if (loop) StartCoroutine(Animation(Duration, !reverse, Delay));

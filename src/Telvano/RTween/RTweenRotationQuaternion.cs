@@ -64,11 +64,15 @@ namespace Telvano.RTween
                     transform.localRotation = targetRot;
                 else
                     transform.rotation = targetRot;
-                lerpDelta += Time.unscaledDeltaTime / time;
+                if (UnscaledTime)
+                    lerpDelta += Time.unscaledDeltaTime / time;
+                else
+                    lerpDelta += Time.deltaTime / time;
                 yield return 1;
             }
 
             isPlaying = false;
+            GoTo(lerpTo);
             delta = lerpTo;
             if (loop) StartCoroutine(Animation(Duration, !reverse, Delay));
         }

@@ -48,12 +48,21 @@ namespace Telvano.RTween
             {
                 sw = true;
 
-                delta = RMath.EasedLerp(lerpFrom, lerpTo, lerpDelta, EasingFunction);
+                if (EasingFunction != EasingType.Custom)
+                    delta = RMath.EasedLerp(lerpFrom, lerpTo, lerpDelta, EasingFunction);
+                else
+                {
+                    delta = CustomCurve.Evaluate(lerpDelta);
+                    delta = RMath.Remap(delta, 0, 1, lerpFrom, lerpTo);
+                }
 
 
                 targetPos = Vector3.Lerp(From, To, delta);
                 transform.localScale = targetPos;
-                lerpDelta += Time.unscaledDeltaTime / time;
+                if (UnscaledTime)
+                    lerpDelta += Time.unscaledDeltaTime / time;
+                else
+                    lerpDelta += Time.deltaTime / time;
 
 
 
@@ -61,6 +70,7 @@ namespace Telvano.RTween
             }
 
             isPlaying = false;
+            GoTo(lerpTo);
             delta = lerpTo;
             if (loop) StartCoroutine(Animation(Duration, !reverse, Delay));
         }

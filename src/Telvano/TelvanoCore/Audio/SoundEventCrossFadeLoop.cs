@@ -16,8 +16,13 @@ namespace Telvano.TelvanoCore.Audio
 
         protected override IEnumerator PlayCoroutine()
         {
+            if (Delay > 0)
+            {
+                yield return new WaitForSecondsRealtime(Delay);
+            }
             AudioClip previousClip = null;
             var playingSource = SoundSystem.Instance.GetAuxAudioSourceBus(Bus);
+            if (playingSource == null) yield break;
 
             PlayClip(playingSource, SoundSystem.Instance.GetRandomClip(AudioClips, previousClip), 0, false);
 
@@ -25,13 +30,13 @@ namespace Telvano.TelvanoCore.Audio
             var fadeDelta = 0f;
             while (fadeDelta < 1f)
             {
-                playingSource.volume = RMath.EasedLerp(0, InitVolume, fadeDelta, Easing);
+                playingSource.volume = RMath.EasedLerp(0, InitVolume, fadeDelta, Easing) * VolumeScalar;
 
                 fadeDelta = (Time.unscaledTime - timeStartFade) / FadeDuration;
                 yield return 1;
             }
 
-            playingSource.volume = InitVolume;
+            playingSource.volume = InitVolume * VolumeScalar;
 
 
             while (true)
@@ -45,6 +50,7 @@ namespace Telvano.TelvanoCore.Audio
                 {
 
                     Debugging.Debugger.Log("SOUND", "NO FREE AUDIOSOURCE FOR " + EventID);
+                    yield break;
                 }
 
                 var clip = SoundSystem.Instance.GetRandomClip(AudioClips, playingSource.clip);
@@ -62,7 +68,7 @@ namespace Telvano.TelvanoCore.Audio
                     yield return 1;
                 }
 
-                waitSource.volume = InitVolume;
+                waitSource.volume = InitVolume * VolumeScalar;
                 playingSource.volume = 0;
                 SoundSystem.Instance.StopAudioSource(playingSource);
                 RemoveAudioSource(playingSource);

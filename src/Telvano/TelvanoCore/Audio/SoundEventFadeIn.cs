@@ -31,10 +31,11 @@ namespace Telvano.TelvanoCore.Audio
                 var fadeDelta = 0f;
                 while (fadeDelta < 1f && playingSource.isPlaying == true)
                 {
-                    playingSource.volume = RMath.EasedLerp(0f, InitVolume, fadeDelta, Easing);
+                    playingSource.volume = RMath.EasedLerp(0f, InitVolume, fadeDelta, Easing) * VolumeScalar;
                     fadeDelta = (Time.unscaledTime - timeStartFade) / FadeDuration;
                     yield return 1;
                 }
+                playingSource.volume = InitVolume * VolumeScalar;
 
                 if (Loop == false)
                 {

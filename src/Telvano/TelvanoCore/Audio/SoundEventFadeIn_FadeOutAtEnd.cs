@@ -25,11 +25,12 @@ namespace Telvano.TelvanoCore.Audio
                 var fadeDelta = 0f;
                 while (fadeDelta < 1f)
                 {
-                    playingSource.volume = RMath.EasedLerp(0f, InitVolume, fadeDelta, Easing);
+                    playingSource.volume = RMath.EasedLerp(0f, InitVolume, fadeDelta, Easing) * VolumeScalar;
                     fadeDelta = (Time.unscaledTime - timeStartFade) / FadeDuration;
                     yield return 1;
                 }
-                var waitTime = playingSource.clip.length - FadeDuration;
+                playingSource.volume = InitVolume * VolumeScalar;
+                var waitTime = playingSource.clip.length - 2 * FadeDuration;
                 yield return new WaitForSecondsRealtime(waitTime);
                 
                 timeStartFade = Time.unscaledTime;
