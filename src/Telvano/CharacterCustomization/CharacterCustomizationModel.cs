@@ -386,7 +386,7 @@ namespace Telvano.CharacterCustomization
         /// <returns></returns>
         public GameObject AddMesh(CustomizationItemData item)
         {
-            GameObject newCloth = (GameObject.Instantiate(item.Mesh) as GameObject);
+            GameObject newCloth = GameObject.Instantiate(item.Mesh);
 
             // A prefab without a SkinnedMeshRenderer yields null.
             if (newCloth.GetComponentInChildren<SkinnedMeshRenderer>() == null)
