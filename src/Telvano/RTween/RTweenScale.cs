@@ -8,7 +8,7 @@ namespace Telvano.RTween
         public Vector3 From, To;
         public bool Relative = true;
 
-        private Vector3 targetPos;
+        private Vector3 targetScale;
 
         public override void Init()
         {
@@ -23,8 +23,8 @@ namespace Telvano.RTween
             else
                 easeFloat = CustomCurve.Evaluate(lerpDelta);
 
-            targetPos = Vector3.Lerp(From, To, easeFloat);
-            transform.localScale = targetPos;
+            targetScale = Vector3.Lerp(From, To, easeFloat);
+            transform.localScale = targetScale;
         }
 
         public override IEnumerator Animation(float time, bool reverse = false, float delay = 0f)
@@ -57,8 +57,8 @@ namespace Telvano.RTween
                 }
 
 
-                targetPos = Vector3.Lerp(From, To, delta);
-                transform.localScale = targetPos;
+                targetScale = Vector3.Lerp(From, To, delta);
+                transform.localScale = targetScale;
                 if (UnscaledTime)
                     lerpDelta += Time.unscaledDeltaTime / time;
                 else
